@@ -1,0 +1,3 @@
+// The namespace Unity gives the project's scripts; PanelInfo names it.
+namespace AssemblyCSharp {
+}
