@@ -50,6 +50,8 @@ public class WebViewBehavior : MonoBehaviour {
 	}
 
 	public void goBack(){
-		history.RemoveAt(history.Count - 1);
+		if(isCanBack()){
+			history.RemoveAt(history.Count - 1);
+		}
 	}
 }
