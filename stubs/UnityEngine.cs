@@ -16,7 +16,7 @@ namespace UnityEngine {
 
 	public class Component : Object {
 		public GameObject gameObject;
-		public override string name { get { return gameObject.name; } set { gameObject.name = value; } }
+		public override string name { get { return gameObject.name; } }
 		public Transform transform { get { return gameObject.transform; } }
 
 		public T GetComponent<T>(){
