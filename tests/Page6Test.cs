@@ -24,6 +24,12 @@ public class Page6Test {
 		return 1280 - (int)(640 + g.transform.position.y * 100);
 	}
 
+	// The rest of the app hands over a 200 px banner.
+	static void Banner(){
+		ADControl.getInstance().WtsState = true;
+		ADControl.getInstance().WtsSprite = new Sprite { texture = new Texture2D(640, 200) };
+	}
+
 	void OpenTopic(){
 		Example.Wait();
 		Example.Tap(page.buttons[0]);
@@ -119,8 +125,7 @@ public class Page6Test {
 	[Fact]
 	public void AdsLayOutTheBannerNativeAdAndShareBar(){
 		Example.Wait();
-		ADControl.getInstance().WtsState = true;
-		ADControl.getInstance().WtsSprite = new Sprite { texture = new Texture2D(640, 200) };
+		Banner();
 		Native.height = 1;
 		page.gameObject.SendMessage("onCheckNativeAndCPA");
 		Assert.Equal(new Vector3(6.4f, 2, 0), page.CPA.GetComponent<BoxCollider>().size);
@@ -135,8 +140,7 @@ public class Page6Test {
 		Example.Scene("ali", "1.0");
 		page = Example.Page6();
 		Example.Wait();
-		ADControl.getInstance().WtsState = true;
-		ADControl.getInstance().WtsSprite = new Sprite { texture = new Texture2D(640, 200) };
+		Banner();
 		for(int i = 0; i < 2; i++){
 			page.gameObject.SendMessage("onCheckCPA");
 			Assert.Equal(-2.472f - 1, page.CPA.transform.position.y, 4);
