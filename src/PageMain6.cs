@@ -98,7 +98,7 @@ public class PageMain6 : MonoBehaviour {
 				buttonBack.SetActive(false);
 				buttonClose.SetActive(false);
 				// Cleared only after Move is started, since the slide-out still needs the
-				// reference; the added component itself is not removed.
+				// reference; onMoveOutDone removes the component.
 				webview = null;
 			}
 		}
@@ -197,6 +197,7 @@ public class PageMain6 : MonoBehaviour {
 		}
 	}
 	void onMoveOutDone(string state){
+		Destroy(GetComponent<WebViewBehavior>());
 		// Leaving toward page 1 skips unlocking here; the one-shot flag is reset before panelMain
 		// handles onTopic2.
 		if(Exchange.isOutPage6ForPage1){

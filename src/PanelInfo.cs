@@ -124,8 +124,8 @@ public class PanelInfo : MonoBehaviour
             }
             title.GetComponent<tk2dSprite>().SetSprite("info_title");
             pageNum = 1;
-            // The reference is cleared while the added component stays on the GameObject, so the
-            // next link adds another WebViewBehavior.
+            // The reference is cleared here; onMoveOutDone removes the component, so the next link
+            // adds a new WebViewBehavior.
             webview = null;
             htmlBox.SetActive(false);
         }
@@ -250,6 +250,7 @@ public class PanelInfo : MonoBehaviour
 
     void onMoveOutDone(string state)
     {
+        Destroy(GetComponent<WebViewBehavior>());
         LockScreen.getInstance().unlockAll();
     }
 }

@@ -11,6 +11,9 @@ namespace UnityEngine {
 
 		public static void Destroy(Object obj){
 			GameObject.scene.Remove(obj as GameObject);
+			if(obj is Component){
+				(obj as Component).gameObject.components.Remove(obj as Component);
+			}
 		}
 	}
 
@@ -43,7 +46,7 @@ namespace UnityEngine {
 
 	public class GameObject : Object {
 		internal static List<GameObject> scene = new List<GameObject>();
-		List<Component> components = new List<Component>();
+		internal List<Component> components = new List<Component>();
 		public Transform transform;
 		public bool activeSelf = true;
 

@@ -98,6 +98,7 @@ public class Page6Test {
 		Assert.True(page.htmlBox.activeSelf);
 		Example.Wait();
 		Assert.Null(page.webview);
+		Assert.Null(page.GetComponent<WebViewBehavior>());
 		Assert.Equal(720, web.x);
 		Assert.False(page.htmlBox.activeSelf || Locked);
 		Assert.True(ADControl.getInstance().BannerIsShow);

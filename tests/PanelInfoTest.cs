@@ -76,6 +76,7 @@ public class PanelInfoTest {
 		Assert.False(info.htmlBox.activeSelf);
 		Example.Wait();
 		Assert.Equal(720, web.x);
+		Assert.Null(info.GetComponent<WebViewBehavior>());
 		Assert.False(Locked);
 		Assert.NotNull(GameObject.Find("PanelInfo"));
 
