@@ -56,7 +56,7 @@ public class PageMain6 : MonoBehaviour {
 	}
 
 	void setCurrentGO(){
-		keyMonitor.getInstance().CurrentReceiver = (gameObject);
+		keyMonitor.getInstance().CurrentReceiver = gameObject;
 	}
 
 	void onKeyCode(KeyCode kc) {
@@ -203,7 +203,7 @@ public class PageMain6 : MonoBehaviour {
 		if(Exchange.isOutPage6ForPage1){
 			Exchange.isOutPage6ForPage1 = false;
 			htmlBox.SetActive(false);
-			keyMonitor.getInstance().CurrentReceiver = (caller);
+			keyMonitor.getInstance().CurrentReceiver = caller;
 			if(isNewPage6){
 				htmlBox.transform.localPosition = new Vector3(0f,htmlBox.transform.localPosition.y,htmlBox.transform.localPosition.z);
 			}
@@ -212,7 +212,7 @@ public class PageMain6 : MonoBehaviour {
 			ADControl.getInstance().BannerIsShow = true;
 			LockScreen.getInstance().unlockAll();
 			htmlBox.SetActive(false);
-			keyMonitor.getInstance().CurrentReceiver = (caller);
+			keyMonitor.getInstance().CurrentReceiver = caller;
 			if(isNewPage6){
 				htmlBox.transform.localPosition = new Vector3(0f,htmlBox.transform.localPosition.y,htmlBox.transform.localPosition.z);
 			}
