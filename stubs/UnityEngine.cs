@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine: only the members the scripts call, and Host, which does Unity's part
-// (frames, key presses, an empty scene) for the start and the tests.
+// (frames, key presses, an empty scene) for the example and the tests.
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
@@ -11,8 +11,8 @@ namespace UnityEngine {
 
 		public static void Destroy(Object obj){
 			GameObject.scene.Remove(obj as GameObject);
-			if(obj is Component){
-				(obj as Component).gameObject.components.Remove(obj as Component);
+			if(obj is Component c){
+				c.gameObject.components.Remove(c);
 			}
 		}
 	}
@@ -64,8 +64,8 @@ namespace UnityEngine {
 			T c = new T();
 			c.gameObject = this;
 			components.Add(c);
-			if(c is MonoBehaviour){
-				(c as MonoBehaviour).Call("Awake", null);
+			if(c is MonoBehaviour m){
+				m.Call("Awake", null);
 			}
 			return c;
 		}
