@@ -1,4 +1,4 @@
-// The start: does Unity's part for the two scripts (the scene as the editor would wire it, frames,
+// Does Unity's part for the two scripts (the scene as the editor would wire it, frames,
 // taps, keys) through a short session, and prints what the scripts did after each step.
 using System.IO;
 using UnityEngine;
