@@ -19,9 +19,9 @@ public class Page6Test {
 	GameObject Receiver { get { return keyMonitor.getInstance().CurrentReceiver; } }
 	bool Locked { get { return LockScreen.getInstance().isLock; } }
 
-	// Top of the screen down to g, at 100 px a unit from the centre of the 1280 px screen.
+	// Top of the screen down to g, at 100 px a unit from the centre of the screen.
 	static int Top(GameObject g){
-		return 1280 - (int)(640 + g.transform.position.y * 100);
+		return Screen.height - (int)(Screen.height / 2 + g.transform.position.y * 100);
 	}
 
 	// The rest of the app hands over a 200 px banner.
